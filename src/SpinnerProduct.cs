@@ -1,0 +1,7 @@
+//! SpinnerProduct Class
+public class SpinnerProduct
+{
+    #region enums
+    public enum SpinnerType { standard };
+    #endregion
+}
