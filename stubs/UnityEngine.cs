@@ -25,15 +25,14 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
 
         /// <summary>
-        /// Copies the original's whole object with its children and components. References that a
+        /// Copies the original object with its children and components. References that a
         /// copied component holds to anything inside the original point to the copy's counterpart,
         /// and each material is the copy's own.
         /// </summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
-            GameObject copy = source.Copy(map);
+            GameObject copy = (original as GameObject).Copy(map);
             foreach (Object o in map.Values)
             {
                 Remap(o, map);
@@ -41,13 +40,6 @@ namespace UnityEngine
             copy.transform.SetParent(parent);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            foreach (Object o in map.Values)
-            {
-                if (o is MonoBehaviour b)
-                {
-                    Host.Call(b, "Awake");
-                }
-            }
             return (T)map[original];
         }
 
