@@ -87,8 +87,10 @@ public static class Program
                 }
                 else if (touching.Add((a, b)) && !a.isBroken && !b.isBroken)
                 {
-                    Contact(a, b.gameObject, b.spinner.position + apart.normalized * Radius(b), apart.normalized, a.rb.velocity - b.rb.velocity);
-                    Contact(b, a.gameObject, b.spinner.position + apart.normalized * Radius(b), apart.normalized * -1f, b.rb.velocity - a.rb.velocity);
+                    Vector3 normal = apart.normalized;
+                    Vector3 point = b.spinner.position + normal * Radius(b);
+                    Contact(a, b.gameObject, point, normal, a.rb.velocity - b.rb.velocity);
+                    Contact(b, a.gameObject, point, normal * -1f, b.rb.velocity - a.rb.velocity);
                 }
             }
         }
