@@ -53,7 +53,8 @@ public class Spinner : MonoBehaviour
     public Transform crownRoot;
     public bool hasCrown = false;
     /// <summary>
-    /// Knockback impulse. It is reset to 8 on each hit unless physicsChange is on.
+    /// Base knockback impulse. It is reset to 8 on each hit unless physicsChange is on, when
+    /// UpdateExp grows it instead.
     /// </summary>
     float forceAmount = 8f;
     /// <summary>
@@ -648,7 +649,7 @@ public class Spinner : MonoBehaviour
     /// </summary>
     void MoveAI(Vector3 d)
     {
-        d.y = rb.velocity.y;
+        d.y = 0f;
         rb.AddForce(d, ForceMode.Acceleration);
     }
     /// <summary>
@@ -1002,12 +1003,14 @@ public class Spinner : MonoBehaviour
             m_speed = Mathf.Abs(rb.velocity.magnitude);
             e_speed = Math.Abs(enemy.rb.velocity.magnitude);
             // Crown Game Seting
+            bool turnToEnemy = false;
             if (Singleton<GameManager>.Instance.gameMode == GameManager.GameMode.Crown)
             {
-                // A defansive crown holder turns toward whoever hits it.
+                // A defansive crown holder turns toward whoever hits it, once ChangeAIType below
+                // has drawn its new type.
                 if (aiType == AIType.defansive && hasCrown)
                 {
-                    target = enemy.transform;
+                    turnToEnemy = true;
                 }
             }
             // Play Particle by Speed
@@ -1062,26 +1065,30 @@ public class Spinner : MonoBehaviour
             StartCoroutine(SwitchCanMove3(enemy.experience / 20f));
             // default force amount changer 8f
             forceAmount = Singleton<SettingsManager>.Instance.physicsChange ? forceAmount : 8f;
-            forceAmount = Singleton<SettingsManager>.Instance.rageOn && inRageMode ? forceAmount * Singleton<SettingsManager>.Instance.rageForce : forceAmount;
+            float push = Singleton<SettingsManager>.Instance.rageOn && inRageMode ? forceAmount * Singleton<SettingsManager>.Instance.rageForce : forceAmount;
             if (experience > enemy.experience)
             {
                 // This adds to the push rather than scaling it. With a push of 8 and experience 10
                 // it becomes 8.5. When the enemy has experience 10 and this spinner has less, it
                 // becomes 7.5. Equal experience leaves it unchanged.
-                forceAmount = forceAmount * 1f + experience / 20f;
+                push = push * 1f + experience / 20f;
             }
             else if (experience < enemy.experience)
             {
-                forceAmount = forceAmount * 1f - enemy.experience / 20f;
+                push = push * 1f - enemy.experience / 20f;
             }
             // This pushes the other spinner, not this one, along the reversed contact normal with
             // no vertical part.
-            collision.transform.GetComponent<Rigidbody>().AddForce(new Vector3(-contact.normal.x * forceAmount, 0f, -contact.normal.z * forceAmount), ForceMode.Impulse);
+            collision.transform.GetComponent<Rigidbody>().AddForce(new Vector3(-contact.normal.x * push, 0f, -contact.normal.z * push), ForceMode.Impulse);
             // Change killer
             ChangeKiller(enemy);
             // Every spinner contact ends rage for this spinner and, for an AI, draws a new
             // behaviour and target.
             ChangeAIType();
+            if (turnToEnemy)
+            {
+                target = enemy.transform;
+            }
         }
         // Break on ground collision
         if (collision.gameObject.CompareTag("ground"))

@@ -102,7 +102,15 @@ public class JobTests
         RageParticle nuke = Object.FindObjectOfType<RageParticle>();
         Assert.Equal(p.spinner, nuke.transform.parent);
         Assert.True(nuke.mainParticle.isPlaying);
-        Touch(p, AI(AIType.offansive).gameObject, new Vector3(1f, 0f, 0f));
+        // With physicsChange on, the rage push of 12 must not stay in the next hit's push of 8.
+        Settings.physicsChange = true;
+        Rigidbody hit = AI(AIType.offansive).rb;
+        foreach (float push in new[] { 8f * Settings.rageForce, 8f })
+        {
+            Vector3 before = hit.velocity;
+            Touch(p, hit.gameObject, new Vector3(1f, 0f, 0f));
+            Near(before - new Vector3(push, 0f, 0f), hit.velocity);
+        }
         Assert.False(p.inRageMode);
         Assert.Equal(p.baseSpeed, p.speed);
         Assert.Equal(0f, Menu.rageFiller.fillAmount);
