@@ -86,7 +86,6 @@ public class Spinner : MonoBehaviour
     float m_speed;
     float e_speed;
     GameObject tempBurst;
-    Vector3 vel;
     ContactPoint bounceContact;
     int NextAITypeID;
     RageParticle rageParticleSystem;
@@ -1058,7 +1057,6 @@ public class Spinner : MonoBehaviour
                 }
             }
             // Force and movement block
-            vel = rb.velocity;
             // This blocks steering so that MoveSpinner, which overwrites velocity, cannot cancel
             // the push this spinner gets from the other spinner's callback. The lockout is 0.3 s
             // plus a twentieth of the enemy's experience, so 0.8 s at 10.
@@ -1101,7 +1099,7 @@ public class Spinner : MonoBehaviour
                     Singleton<MenuManager>.Instance.KillCount++;
                 }
             }
-            Break((spinner.position), 10f, this);
+            Break(spinner.position, 10f, this);
         }
 
 
@@ -1158,7 +1156,7 @@ public class Spinner : MonoBehaviour
                     Singleton<MenuManager>.Instance.KillCount++;
                 }
             }
-            Break((spinner.position), 10f, this);
+            Break(spinner.position, 10f, this);
         }
     }
     #endregion
