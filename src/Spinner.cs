@@ -78,10 +78,10 @@ public class Spinner : MonoBehaviour
     float s_d_t;
     Vector3 p_d_c;
     int playerIndex;
-    int p;
+    int redrawIndex;
     Vector3 plusOneSpawnPosition;
     float multi;
-    string sentString;
+    string killerName;
     ContactPoint contact;
     float m_speed;
     float e_speed;
@@ -213,8 +213,8 @@ public class Spinner : MonoBehaviour
                 target = Singleton<PlayersManager>.Instance.players[playerIndex].transform;
                 while (target == gameObject.transform)
                 {
-                    p = UnityEngine.Random.Range(0, Singleton<PlayersManager>.Instance.players.Count);
-                    target = Singleton<PlayersManager>.Instance.players[p].transform;
+                    redrawIndex = UnityEngine.Random.Range(0, Singleton<PlayersManager>.Instance.players.Count);
+                    target = Singleton<PlayersManager>.Instance.players[redrawIndex].transform;
                 }
             }
             else
@@ -236,8 +236,8 @@ public class Spinner : MonoBehaviour
                 target = Singleton<PlayersManager>.Instance.players[playerIndex].transform;
                 while (target == gameObject.transform)
                 {
-                    p = UnityEngine.Random.Range(0, Singleton<PlayersManager>.Instance.players.Count);
-                    target = Singleton<PlayersManager>.Instance.players[p].transform;
+                    redrawIndex = UnityEngine.Random.Range(0, Singleton<PlayersManager>.Instance.players.Count);
+                    target = Singleton<PlayersManager>.Instance.players[redrawIndex].transform;
                 }
             }
         }
@@ -279,12 +279,12 @@ public class Spinner : MonoBehaviour
         }
         yield return null;
     }
-    IEnumerator SwitchCanMove3(float exp)
+    IEnumerator SwitchCanMove3(float extraDelay)
     {
         if (gameObject.activeInHierarchy)
         {
             canMove = false;
-            yield return new WaitForSeconds(0.3f + exp);
+            yield return new WaitForSeconds(0.3f + extraDelay);
             canMove = true;
         }
         yield return null;
@@ -774,8 +774,8 @@ public class Spinner : MonoBehaviour
                     Singleton<GameManager>.Instance.Vibrate(HapticTypes.Failure);
                     // The killer name is "self" when nobody hit this spinner last. It is stored
                     // before the revive decision.
-                    sentString = s.killer != null ? s.killer._name : "self";
-                    CheckRevive(sentString, s.rank);
+                    killerName = s.killer != null ? s.killer._name : "self";
+                    CheckRevive(killerName, s.rank);
                 }
                 // With one survivor left, the match is won if the survivor is the player, possibly
                 // after a rewarded video. Otherwise the match ends and every spinner is stopped.
@@ -825,9 +825,9 @@ public class Spinner : MonoBehaviour
     /// tournaments also needs normalModeRevive. With no ad ready, VIP or remove-ads owners are
     /// still offered one. Every other path opens the death screen.
     /// </summary>
-    void CheckRevive(string sentString, int rank)
+    void CheckRevive(string killerName, int rank)
     {
-        Singleton<AdsManager>.Instance.killername = sentString;
+        Singleton<AdsManager>.Instance.killername = killerName;
         Singleton<AdsManager>.Instance.spinnerRank = rank;
         if (Singleton<SettingsManager>.Instance.useRevive)
         {
@@ -839,13 +839,13 @@ public class Spinner : MonoBehaviour
                     {
                         if (Singleton<TournamentManager>.Instance.isTournamentMatch)
                         {
-                            Singleton<MenuManager>.Instance.OpenReviveCanvas(sentString, rank);
+                            Singleton<MenuManager>.Instance.OpenReviveCanvas(killerName, rank);
                         }
                         else
                         {
                             if (Singleton<SettingsManager>.Instance.normalModeRevive)
                             {
-                                Singleton<MenuManager>.Instance.OpenReviveCanvas(sentString, rank);
+                                Singleton<MenuManager>.Instance.OpenReviveCanvas(killerName, rank);
                             }
                             else
                             {
@@ -862,7 +862,7 @@ public class Spinner : MonoBehaviour
                 {
                     if (Singleton<DataManager>.Instance.GetIsVIP() || Singleton<DataManager>.Instance.GetHasPurchasedRemoveAds())
                     {
-                        Singleton<MenuManager>.Instance.OpenReviveCanvas(sentString, rank, true);
+                        Singleton<MenuManager>.Instance.OpenReviveCanvas(killerName, rank, true);
                     }
                     else
                     {
@@ -946,14 +946,14 @@ public class Spinner : MonoBehaviour
         }
     }
     /// <summary>
-    /// This reads the sentString field set in Break, not a parameter, so Break must assign it
+    /// This reads the killerName field set in Break, not a parameter, so Break must assign it
     /// first. The first argument to SetEndGameProgress is always 0 here.
     /// </summary>
     void PlayerDies(int rank)
     {
         Singleton<ProgressManager>.Instance.SetEndGameProgress(0, Singleton<MenuManager>.Instance.KillCount);
         Singleton<MenuManager>.Instance.CloseInGameCanvas();
-        Singleton<MenuManager>.Instance.OpenPlayerDiesInstantCanvas(sentString, rank.ToString());
+        Singleton<MenuManager>.Instance.OpenPlayerDiesInstantCanvas(killerName, rank.ToString());
     }
     /// <summary>
     /// The respawned player is launched as at match start, including the 0.3 s lockout.
